@@ -24,6 +24,15 @@ namespace ZalbeRa.Whs.Contracts.Properties {
         }
         
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8793/ZalbeRa/ZalbeRaService")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string ZalbeRaServiceEndpoint {
+            get {
+                return ((string)(this["ZalbeRaServiceEndpoint"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("00:01:00")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public global::System.TimeSpan SingeltonServiceStartStopTimeout {
