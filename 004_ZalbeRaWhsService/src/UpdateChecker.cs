@@ -5,6 +5,7 @@ using Microsoft.HomeServer.SDK.Interop.v1;
 using ZalbeRa.Net.Contracts;
 using ZalbeRa.Whs.Properties;
 using ZalbeRa.Whs.Service.Properties;
+using Resources = ZalbeRa.Whs.Service.Properties.Resources;
 
 namespace ZalbeRa.Whs.Service
 {

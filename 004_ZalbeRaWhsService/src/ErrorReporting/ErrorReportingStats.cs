@@ -10,8 +10,8 @@ namespace ZalbeRa.Whs.Service.ErrorReporting
 		private readonly ILog _log = LogManager.GetLogger(typeof (ErrorReportingStats));
 
 		/// <summary>
-		/// Index of the last counted submission; -1 means none yet, so the first positive index is
-		/// always counted.
+		/// Index of the last counted submission in the current pass; -1 means none yet, so the
+		/// first positive index of each pass is always counted.
 		/// </summary>
 		private int _lastSubmittedErrorIndex = -1;
 
@@ -65,8 +65,8 @@ namespace ZalbeRa.Whs.Service.ErrorReporting
 
 		/// <summary>
 		/// Index 0 or lower marks the start of a batch; a positive index means that many errors are
-		/// done. A repeated index is counted only once. Example: index 3 of 4 gives progress 0.75;
-		/// index 4 of 4 ends the batch at 1.0.
+		/// done. A repeated index within a batch is counted only once. Example: index 3 of 4 gives
+		/// progress 0.75; index 4 of 4 ends the batch at 1.0.
 		/// </summary>
 		void OnErrorSubmitted(ErrorReportingSingleton.ErrorInfo error, int index, int totalErrorCount)
 		{
@@ -74,6 +74,7 @@ namespace ZalbeRa.Whs.Service.ErrorReporting
 			{
 				IsSubmitting = true;
 				SubmittingProgress = 0;
+				_lastSubmittedErrorIndex = -1;
 			}
 			else
 			{
