@@ -15,6 +15,7 @@ namespace ZalbeRa.Whs.WhsAddin
     using ZalbeRa.Whs.WhsAddin.Properties;
     using ZalbeRa.Whs.WhsAddin.SettingsControls;
     using Settings = ZalbeRa.Whs.WhsAddin.Properties.Settings;
+    using Resources = ZalbeRa.Whs.WhsAddin.Properties.Resources;
 
     #endregion
 

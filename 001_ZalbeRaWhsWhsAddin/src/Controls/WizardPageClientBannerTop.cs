@@ -3,7 +3,6 @@ namespace ZalbeRa.Whs.WhsAddin.Controls {
     using System.Drawing;
     using System.Windows.Forms;
     using Microsoft.HomeServer.Controls;
-    using ZalbeRa.Whs.WhsAddin.ControlPanel;
     using ZalbeRa.Whs.WhsAddin.SettingsControls;
 
     /// <summary>

@@ -3,9 +3,9 @@ namespace ZalbeRa.Whs.WhsAddin.SettingsControls {
     using System.Windows.Forms;
     using log4net;
     using Microsoft.HomeServer.Controls;
-    using ZalbeRa.Whs.WhsAddin.ControlPanel;
     using ZalbeRa.Whs.WhsAddin.Properties;
     using ZalbeRa.Whs.Properties;
+    using Resources = ZalbeRa.Whs.WhsAddin.Properties.Resources;
 
     public partial class About : SettingsControlBase {
         public About(ZalbeRaSettingsTab tab) : base(tab) {

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ZalbeRa.Whs.WhsAddin.Views;
 
 namespace ZalbeRa.Whs.WhsAddin.SettingsControls
 {

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using Microsoft.HomeServer.Common.Client;
 using Microsoft.HomeServer.Controls;
 using ZalbeRa.Whs.Contracts;
-using HomeServerExt;
 
 namespace ZalbeRa.Whs.WhsAddin.SettingsControls
 {

@@ -7,7 +7,6 @@ namespace ZalbeRa.Whs.WhsAddin.SettingsControls {
     using Microsoft.HomeServer.Controls;
     using ZalbeRa.Whs.Contracts;
     using ZalbeRa.Whs.WhsAddin;
-    using ZalbeRa.Whs.WhsAddin.ControlPanel;
     using ZalbeRa.Whs.WhsAddin.Properties;
 
     /// <summary>
@@ -144,7 +143,7 @@ namespace ZalbeRa.Whs.WhsAddin.SettingsControls {
                     case SingletonServiceFactory.ServiceStatus.Running:
                         // already running, do nothing
                         break;
-                    case SingletonServiceFactory.ServiceStatus.NotExisting:
+                    case SingletonServiceFactory.ServiceStatus.NotInstalled:
                         return;
                     case SingletonServiceFactory.ServiceStatus.Stopped:
                         this._singletonService.StartWindowsService();
@@ -169,7 +168,7 @@ namespace ZalbeRa.Whs.WhsAddin.SettingsControls {
                 // mark as ready
                 AddinStateManager.Instance.SetState(AddinState.Ready);
                 break;
-            case SingletonServiceFactory.ServiceStatus.NotExisting:
+            case SingletonServiceFactory.ServiceStatus.NotInstalled:
                 this.statusImage.Image = Resources.imgError;
                 this.serviceStatusLabel.Text = Resources.txtServiceStatusNotInstalled;
                 this.startServiceLink.Visible = false;
