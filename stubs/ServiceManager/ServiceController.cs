@@ -72,7 +72,7 @@ public class ServiceController {
         File.Delete(StateFile("stop"));
         ProcessStartInfo psi = new ProcessStartInfo("/bin/sh");
         psi.Arguments = "-c \"exec mono \\\"$0\\\" run \\\"$1\\\" </dev/null >>\\\"$2\\\" 2>&1\" \""
-            + typeof(ServiceController).Assembly.Location + "\" \"" + _name + "\" \"" + StateFile("out") + "\"";
+            + new Uri(typeof(ServiceController).Assembly.CodeBase).LocalPath + "\" \"" + _name + "\" \"" + StateFile("out") + "\"";
         psi.UseShellExecute = false;
         psi.WorkingDirectory = Path.GetDirectoryName(GetImagePath(_name));
         psi.EnvironmentVariables["MONO_IOMAP"] = "all";
