@@ -161,8 +161,10 @@ namespace ZalbeRa.Whs.ErrorReporting
 						Directory.CreateDirectory(ReportsFolder);
 						string file = Path.Combine(ReportsFolder,
 							_unsaved[0].Time.ToUniversalTime().Ticks + "-" + Guid.NewGuid().ToString("N"));
-						using (FileStream stream = File.Create(file + ".tmp"))
-							_serializer.Serialize(stream, _unsaved[0]);
+						MemoryStream report = new MemoryStream();
+						_serializer.Serialize(report, _unsaved[0]);
+						// Written under another name first, so that no process reads half a report.
+						File.WriteAllBytes(file + ".tmp", report.ToArray());
 						File.Move(file + ".tmp", file + ".xml");
 						_unsaved.RemoveAt(0);
 					}
