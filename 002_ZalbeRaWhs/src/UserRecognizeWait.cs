@@ -12,8 +12,8 @@ namespace ZalbeRa.Whs
 	{
 		private readonly DateTime _start = DateTime.UtcNow;
 
-		/// <param name="showWaitDialog">Whether a wait dialog is shown; the add-in passes false,
-		/// and no dialog is written.</param>
+		/// <param name="showWaitDialog">Whether a wait dialog is shown besides; the add-in's one
+		/// call passes false, so this build has no such dialog.</param>
 		public UserRecognizeWait(bool showWaitDialog)
 		{
 		}
