@@ -29,6 +29,8 @@ namespace ZalbeRa.Whs
 						{
 							id = Guid.NewGuid().ToString();
 							key.SetValue("InstanceId", id);
+							// Written to disk at once, so that other processes read the same id.
+							key.Flush();
 						}
 						_instanceId = new Guid(id);
 					}

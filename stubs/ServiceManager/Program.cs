@@ -26,6 +26,7 @@ public static class Program {
             case "create":
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ServiceController.ServicesKey + name)) {
                     key.SetValue("ImagePath", Path.GetFullPath(args[2]));
+                    key.Flush();
                 }
                 break;
             case "delete":

@@ -18,6 +18,7 @@ namespace ZalbeRa.Tests
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\" + SingletonServiceFactory.WindowsServiceName))
             {
                 key.SetValue("ImagePath", Path.Combine(Folder, "ZalbeRa.Whs.Service.exe"));
+                key.Flush();
             }
         }
 
