@@ -20,7 +20,7 @@ namespace ZalbeRa.Tests
     /// </summary>
     public class ServiceJobsTests
     {
-        private static readonly string ServiceOutput = Path.Combine(Path.Combine(Path.GetTempPath(), "ServiceManager"), "ZalbeRa.out");
+        private static readonly string ServiceOutput = Path.Combine(System.ServiceProcess.ServiceController.StateFolder, "ZalbeRa.out");
 
         private static void Restart()
         {
