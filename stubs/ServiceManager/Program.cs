@@ -2,7 +2,8 @@
 //   sc create NAME PROGRAM.exe | sc delete NAME | sc start NAME | sc stop NAME | sc query NAME
 // "sc run NAME" is what Start launches: like mono-service, it loads the program in a domain whose
 // configuration file is PROGRAM.exe.config, calls its Main (ServiceBase.Run is hooked through the
-// internal ServiceBase.RunService field), then OnStart, and on a stop request OnStop.
+// internal ServiceBase.RunService field), then OnStart, and on a stop request OnStop, then the
+// domain's ProcessExit handlers, as the process of a Windows service raises them when it ends.
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -73,6 +74,7 @@ public static class Program {
                 Thread.Sleep(100);
             }
             runner.Stop();
+            runner.Exit();
         }
         finally {
             foreach (string kind in new[] { "running", "stop", "pid" }) {
@@ -100,6 +102,19 @@ public static class Program {
         public void Stop() {
             foreach (object service in _services) {
                 Call(service, "OnStop", null);
+            }
+        }
+
+        /// <summary>
+        /// Raises ProcessExit here, in the service's domain, and takes its handlers away: at its own
+        /// exit Mono runs a second domain's ProcessExit handlers with the first domain current.
+        /// </summary>
+        public void Exit() {
+            FieldInfo field = typeof(AppDomain).GetField("ProcessExit", BindingFlags.Instance | BindingFlags.NonPublic);
+            EventHandler handlers = (EventHandler)field.GetValue(AppDomain.CurrentDomain);
+            field.SetValue(AppDomain.CurrentDomain, null);
+            if (handlers != null) {
+                handlers(AppDomain.CurrentDomain, EventArgs.Empty);
             }
         }
 

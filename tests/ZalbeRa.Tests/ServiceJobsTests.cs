@@ -99,16 +99,22 @@ namespace ZalbeRa.Tests
         }
 
         [Fact]
-        public void ErrorReportsAreSentOnlyWhileEnabled()
+        public void ErrorReportsAreKeptAcrossAStopAndSentOnlyWhileEnabled()
         {
             ServiceHelper.Start();
             ServiceHelper.Call(s => { s.SetErrorReportsSubmissionEnabled(false); return 0; });
             Assert.ThrowsAny<Exception>(() => ServiceHelper.Call(s => s.CheckNewerVersionNow()));
             var before = ServiceHelper.Call(s => s.GetErrorReportingStatus());
             Assert.True(before.Unsubmitted > 0);
+            // The report waits in the service's memory; the service's process saves it when it ends.
+            File.WriteAllText(ServiceOutput, string.Empty);
+            ServiceHelper.Stop();
+            Assert.Contains(Directory.GetFiles(ErrorReportingSingleton.ReportsFolder), f => File.ReadAllText(f).Contains("Failed to check for update manually"));
+            Assert.DoesNotContain("Assertion", File.ReadAllText(ServiceOutput));
 
             using (WebServiceProcess web = new WebServiceProcess("17=1.0"))
             {
+                ServiceHelper.Start();
                 System.Threading.Thread.Sleep(4000);
                 Assert.DoesNotContain("SubmitErrorReport", web.Output);
 
