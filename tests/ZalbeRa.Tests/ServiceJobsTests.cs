@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Instances.Contracts;
@@ -39,9 +40,13 @@ namespace ZalbeRa.Tests
                 // The timer's first check, one second after the start.
                 ReleaseInfo found = WebServiceProcess.Wait(() => ServiceHelper.Call(s => s.GetNewerVersion()), "newer version");
                 Assert.Equal(18, found.ReleaseId);
-                Assert.Equal("1.1", ServiceHelper.Call(s => s.CheckNewerVersionNow()).VersionString);
-                WebServiceProcess.Wait(() => File.ReadAllText(ServiceOutput).Contains(
-                    "ZalbeRaUpdateAvailable of ZalbeRa shown: [WHS_INFO] ZalbeRa Update Available: Recommended stable update 1.1 is now available") ? "" : null, "notification");
+                WaitForUpdateNotification("1.1");
+            }
+            // A newer release found later replaces the notification's text.
+            using (new WebServiceProcess("18=1.1", "19=1.2"))
+            {
+                Assert.Equal("1.2", ServiceHelper.Call(s => s.CheckNewerVersionNow()).VersionString);
+                WaitForUpdateNotification("1.2");
             }
             DateTime lastCheck;
             using (new WebServiceProcess("16=0.9", "17=1.0"))
@@ -57,6 +62,12 @@ namespace ZalbeRa.Tests
             Assert.ThrowsAny<Exception>(() => ServiceHelper.Call(s => s.CheckNewerVersionNow()));
             Assert.Equal(lastCheck.ToString("s"), ServiceHelper.Call(s => s.GetLastUpdateCheck()).ToString("s"));
             ServiceHelper.Stop();
+        }
+
+        private static void WaitForUpdateNotification(string version)
+        {
+            WebServiceProcess.Wait(() => File.ReadAllText(ServiceOutput).Contains(
+                "ZalbeRaUpdateAvailable of ZalbeRa shown: [WHS_INFO] ZalbeRa Update Available: Recommended stable update " + version + " is now available") ? "" : null, "notification for " + version);
         }
 
         [Fact]
@@ -80,6 +91,8 @@ namespace ZalbeRa.Tests
                     string qsmVersion = FileVersionInfo.GetVersionInfo(Path.Combine(ServiceHelper.Folder, "Windows Home Server", "qsm.exe")).FileVersion;
                     string output = web.WaitFor("UpdateSystemInfo: InstanceId=" + instance);
                     Assert.Contains("WhsDomain=" + Environment.UserDomainName + ", WhsVersion=" + qsmVersion, output);
+                    // WMI's hexadecimal locale id, read as a number.
+                    Assert.Contains("Locale=" + CultureInfo.CurrentCulture.LCID + ", OsVersion=" + Environment.OSVersion.Version + ",", output);
                     output = web.WaitFor("UpdateStorageInfo: InstanceId=" + instance);
                     Assert.Contains("StorageSize=" + QSMMgr.GetStorageSize(), output);
                     Assert.Contains("UpdateDisks: " + instance + "; [WhsDiskInfoId=0, DiskId=" + QSMMgr.GetDisks()[0].ID, web.WaitFor("UpdateDisks"));

@@ -67,7 +67,7 @@ namespace ZalbeRa.Whs.Service.Submitters
 				// Only the first returned object is read.
 				if (os_info_enum.MoveNext())
 				{
-					si.Locale = Convert.ToInt32(os_info_enum.Current["Locale"]);
+					si.Locale = Convert.ToInt32(Convert.ToString(os_info_enum.Current["Locale"]), 16);
 					si.OsVersion = Convert.ToString(os_info_enum.Current["Version"]);
 				} 
 			} 
