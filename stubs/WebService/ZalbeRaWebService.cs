@@ -1,7 +1,7 @@
 // Stand-in for the ZalbeRa web service: hosts IZalbeRaService at the client's address (003's
 // ZalbeRaServiceEndpoint setting) on this machine. It holds the releases given on its command line
-// (RELEASEID=VERSION ...) and answers GetLatestVersion with the newest of them; it keeps what it
-// receives and prints each on arrival with its values.
+// (RELEASEID=VERSION ...) and answers GetLatestVersion with the newest of them; it prints what it
+// receives on arrival with its values.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace ZalbeRa.Stubs.WebService
     public class ZalbeRaWebService : IZalbeRaService
     {
         private readonly List<ReleaseInfo> _releases;
-        private readonly List<object> _received = new List<object>();
 
         public ZalbeRaWebService(IEnumerable<ReleaseInfo> releases)
         {
@@ -73,13 +72,9 @@ namespace ZalbeRa.Stubs.WebService
             Received("SubmitErrorReport", instanceId, report);
         }
 
-        private void Received(string operation, params object[] values)
+        private static void Received(string operation, params object[] values)
         {
-            lock (_received)
-            {
-                _received.AddRange(values);
-                Console.WriteLine("{0} {1}: {2}", DateTime.Now, operation, string.Join("; ", values.Select(Describe)));
-            }
+            Console.WriteLine("{0} {1}: {2}", DateTime.Now, operation, string.Join("; ", values.Select(Describe)));
         }
 
         private static string Describe(object value)
