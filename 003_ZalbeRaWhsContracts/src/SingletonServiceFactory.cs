@@ -77,9 +77,8 @@ public sealed class SingletonServiceFactory : IDisposable {
         }
         try {
             _serviceController.Start();
-            _serviceController.WaitForStatus(ServiceControllerStatus.StartPending);
-            // The timeout is counted from when StartPending is seen, not from the Start call. With
-            // the default 00:01:00 the wait gives up one minute after that.
+            // The timeout is counted from the Start call; the loop below waits through
+            // StartPending. With the default 00:01:00 the wait gives up one minute after that.
             DateTime endTime = DateTime.Now.Add(
                 Properties.Settings.Default.SingeltonServiceStartStopTimeout);
             while (true) {
@@ -131,6 +130,7 @@ public sealed class SingletonServiceFactory : IDisposable {
         if (_factory != null) {
             _factory.Close();
         }
+        _serviceController.Dispose();
     }
 }
 

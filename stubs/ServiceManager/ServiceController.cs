@@ -2,6 +2,7 @@
 // NotImplementedException). A service is installed when the registry holds
 // HKLM\SYSTEM\CurrentControlSet\Services\<name> with its ImagePath; a started service runs in a
 // process of its own (see Program.Run), whose state is kept in files under ServiceController.StateFolder.
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -21,7 +22,7 @@ public class TimeoutException : SystemException {
     }
 }
 
-public class ServiceController {
+public class ServiceController : Component {
 
     public static readonly string StateFolder = Path.Combine(Path.GetTempPath(), "ServiceManager");
     internal const string ServicesKey = @"SYSTEM\CurrentControlSet\Services\";
