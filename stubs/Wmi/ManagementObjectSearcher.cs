@@ -3,13 +3,14 @@
 // "SELECT * FROM Win32_ComputerSystem" (Manufacturer, Model, CurrentTimeZone, TotalPhysicalMemory)
 // from this machine.
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : Component
     {
         private readonly string _className;
 
@@ -63,7 +64,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection
+    public class ManagementObjectCollection : IDisposable
     {
         private readonly ManagementBaseObject[] _objects;
 
@@ -77,7 +78,11 @@ namespace System.Management
             return new ManagementObjectEnumerator(_objects);
         }
 
-        public class ManagementObjectEnumerator
+        public void Dispose()
+        {
+        }
+
+        public class ManagementObjectEnumerator : IDisposable
         {
             private readonly ManagementBaseObject[] _objects;
             private int _index = -1;
@@ -95,6 +100,10 @@ namespace System.Management
             public bool MoveNext()
             {
                 return ++_index < _objects.Length;
+            }
+
+            public void Dispose()
+            {
             }
         }
     }

@@ -152,6 +152,7 @@ namespace ZalbeRa.Tests
             LogFactory.Configure("Tests");
             ILog log = LogManager.GetLogger(typeof(ServiceJobsTests));
             ErrorReportingStats stats = ErrorReportingStats.Instance;
+            ServiceErrorReporting reporting = ServiceErrorReporting.Instance;
             using (WebServiceProcess web = new WebServiceProcess())
             {
                 try
@@ -159,6 +160,7 @@ namespace ZalbeRa.Tests
                     for (int pass = 0; pass <= 2; ++pass)
                     {
                         int before = stats.SubmittedErrors;
+                        int reportingBefore = reporting.SubmittedErrors;
                         string message = "pass " + pass + " " + Guid.NewGuid();
                         if (pass > 0)
                             log.Error(message);
@@ -170,6 +172,7 @@ namespace ZalbeRa.Tests
                         if (pass > 0)
                         {
                             Assert.Equal(before + 1, stats.SubmittedErrors);
+                            Assert.Equal(reportingBefore + 1, reporting.SubmittedErrors);
                             Assert.Equal(1f, stats.SubmittingProgress);
                         }
                     }

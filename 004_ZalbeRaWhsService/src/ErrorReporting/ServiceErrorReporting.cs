@@ -15,7 +15,8 @@ namespace ZalbeRa.Whs.Service.ErrorReporting
 
         private readonly ILog _log = LogManager.GetLogger(typeof(ServiceErrorReporting));
         /// <summary>
-        /// Starts at -1 so the first real index (1 or more) is never mistaken for a repeat.
+        /// Starts at -1, and is set back at the start of each run, so the first real index (1 or
+        /// more) is never mistaken for a repeat.
         /// </summary>
         private int _lastSubmittedErrorIndex = -1;
 
@@ -97,10 +98,11 @@ namespace ZalbeRa.Whs.Service.ErrorReporting
             {
                 IsSubmitting = true;
                 SubmittingProgress = 0;
+                _lastSubmittedErrorIndex = -1;
                 return;
             }
 
-            // Sanity check: don't count the same index twice
+            // Sanity check: don't count the same index twice in one run
             if (_lastSubmittedErrorIndex != index)
             {
                 // Increment SubmittedErrors, re calculate progress and save state

@@ -42,27 +42,31 @@ namespace ZalbeRa.Whs.Service.Submitters
 
 			// OpenSubKey returns null when the key is absent, and GetSubKeyNames then throws,
 			// failing the whole submit.
-			RegistryKey registeredAddins = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows Home Server\RegisteredAdditions");
-			foreach (string keyName in registeredAddins.GetSubKeyNames())
+			using (RegistryKey registeredAddins = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows Home Server\RegisteredAdditions"))
 			{
-				// A sub-key that cannot be read, or whose name is not a GUID, is logged and
-				// skipped; the others are still sent.
-				try
+				foreach (string keyName in registeredAddins.GetSubKeyNames())
 				{
-					RegistryKey addinKey = registeredAddins.OpenSubKey(keyName);
-					WhsAddinInfo ai = new WhsAddinInfo
-					                  	{
-					                  		ProductCode = new Guid(keyName),
-					                  		Author = Convert.ToString(addinKey.GetValue("Manufacturer")),
-					                  		Title = Convert.ToString(addinKey.GetValue("Title")),
-					                  		Version = Convert.ToString(addinKey.GetValue("Version"))
-					                  	};
-					addins.Add(ai);
-				}
-				catch (Exception ex)
-				{
-					if (_log.IsWarnEnabled)
-						_log.Warn("Failed to parse add-in info from registry sub-key: " + keyName, ex);
+					// A sub-key that cannot be read, or whose name is not a GUID, is logged and
+					// skipped; the others are still sent.
+					try
+					{
+						using (RegistryKey addinKey = registeredAddins.OpenSubKey(keyName))
+						{
+							WhsAddinInfo ai = new WhsAddinInfo
+							                  	{
+							                  		ProductCode = new Guid(keyName),
+							                  		Author = Convert.ToString(addinKey.GetValue("Manufacturer")),
+							                  		Title = Convert.ToString(addinKey.GetValue("Title")),
+							                  		Version = Convert.ToString(addinKey.GetValue("Version"))
+							                  	};
+							addins.Add(ai);
+						}
+					}
+					catch (Exception ex)
+					{
+						if (_log.IsWarnEnabled)
+							_log.Warn("Failed to parse add-in info from registry sub-key: " + keyName, ex);
+					}
 				}
 			}
 

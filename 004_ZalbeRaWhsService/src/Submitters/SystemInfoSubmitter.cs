@@ -62,14 +62,17 @@ namespace ZalbeRa.Whs.Service.Submitters
 			// retrieving OS info (Locale, Version)
 			try 
 			{ 
-				ManagementObjectSearcher os_info = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem");
-				ManagementObjectCollection.ManagementObjectEnumerator os_info_enum = os_info.Get().GetEnumerator();
-				// Only the first returned object is read.
-				if (os_info_enum.MoveNext())
+				using (ManagementObjectSearcher os_info = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem"))
+				using (ManagementObjectCollection os_info_all = os_info.Get())
+				using (ManagementObjectCollection.ManagementObjectEnumerator os_info_enum = os_info_all.GetEnumerator())
 				{
-					si.Locale = Convert.ToInt32(Convert.ToString(os_info_enum.Current["Locale"]), 16);
-					si.OsVersion = Convert.ToString(os_info_enum.Current["Version"]);
-				} 
+					// Only the first returned object is read.
+					if (os_info_enum.MoveNext())
+					{
+						si.Locale = Convert.ToInt32(Convert.ToString(os_info_enum.Current["Locale"]), 16);
+						si.OsVersion = Convert.ToString(os_info_enum.Current["Version"]);
+					} 
+				}
 			} 
 			catch (Exception ex)
 			{
@@ -80,15 +83,18 @@ namespace ZalbeRa.Whs.Service.Submitters
 			// retrieving computer system info (Manufacturer, Model, Timezone, RAM)
 			try 
 			{ 
-				ManagementObjectSearcher sys_info = new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystem");
-				ManagementObjectCollection.ManagementObjectEnumerator sys_info_enum = sys_info.Get().GetEnumerator();
-				if (sys_info_enum.MoveNext() )
+				using (ManagementObjectSearcher sys_info = new ManagementObjectSearcher("SELECT * FROM Win32_ComputerSystem"))
+				using (ManagementObjectCollection sys_info_all = sys_info.Get())
+				using (ManagementObjectCollection.ManagementObjectEnumerator sys_info_enum = sys_info_all.GetEnumerator())
 				{
-					si.SystemManufacturer = Convert.ToString(sys_info_enum.Current["Manufacturer"]);
-					si.SystemModel = Convert.ToString(sys_info_enum.Current["Model"]);
-					// CurrentTimeZone is the offset from UTC in minutes.
-					si.TimeZone = Convert.ToInt32(sys_info_enum.Current["CurrentTimeZone"]);
-					si.TotalRam = Convert.ToInt64(sys_info_enum.Current["TotalPhysicalMemory"]);
+					if (sys_info_enum.MoveNext() )
+					{
+						si.SystemManufacturer = Convert.ToString(sys_info_enum.Current["Manufacturer"]);
+						si.SystemModel = Convert.ToString(sys_info_enum.Current["Model"]);
+						// CurrentTimeZone is the offset from UTC in minutes.
+						si.TimeZone = Convert.ToInt32(sys_info_enum.Current["CurrentTimeZone"]);
+						si.TotalRam = Convert.ToInt64(sys_info_enum.Current["TotalPhysicalMemory"]);
+					}
 				}
 			}
 				catch (Exception e) 
