@@ -69,24 +69,21 @@ namespace ZalbeRa.Whs.WhsAddin
                             this.EnableErrorReporting = all.ErrorReportsSubmissionEnabled;
                         }
                     }
+                    // The cache counts as loaded only when loading did not throw, so a later save
+                    // cannot write default values over the service's settings.
+                    _loaded = true;
                 }
                 catch (Exception exc)
                 {
                     _log.Fatal("Failed to load settings", exc);
                     throw;
                 }
-                finally
-                {
-                    // The cache counts as loaded even when loading throws, so a later save can
-                    // write the current, possibly default, values.
-                    _loaded = true;
-                }
             }
 
             public void SaveToSettings(bool saveSettings)
             {
-                // A save before any load does nothing, so defaults cannot overwrite the service's
-                // settings.
+                // A save before any successful load does nothing, so defaults cannot overwrite
+                // the service's settings.
                 if (!_loaded)
                 {
                     return;

@@ -88,7 +88,7 @@ namespace ZalbeRa.Whs.WhsAddin
                 InitializeComponent();
                 versionLabel.Text = "CTP1 r9";
                 // Every state change of the add-in rebuilds the tab contents through SetState,
-                // which can happen long after Load.
+                // which can happen long after Load, until the tab is disposed.
                 AddinStateManager.Instance.OnStateChanging += SetState;
 
                 if (_log.IsDebugEnabled) _log.Debug("Initialization done");
@@ -290,6 +290,7 @@ namespace ZalbeRa.Whs.WhsAddin
             {
                 components.Dispose();
             }
+            AddinStateManager.Instance.OnStateChanging -= SetState;
             base.Dispose(disposing);
         }
 

@@ -123,6 +123,9 @@ namespace ZalbeRa.Tests
             Assert.NotNull(Page<AboutTelerik>(tab));
             Assert.NotNull(Page<About>(tab));
             Close(tab);
+            // A closed tab takes no part in later state changes.
+            AddinStateManager.Instance.SetState(AddinState.WindowsServiceNotRunning);
+            Assert.Null(Page<ServiceNotRunning>(tab));
         }
 
         [Fact]
