@@ -86,13 +86,14 @@ namespace ZalbeRa.Whs
 		{
 			try
 			{
+				// Shown before the countdown starts, so a short time cannot hide it before it shows.
+				ShowNotification();
 				// One timer per instance; Change restarts the countdown, so calling again extends
 				// how long the alert stays.
 				if (_timer == null)
 					_timer = new Timer(s => HideNotification(), null, timeToShow, TimerInfinite);
 				else
 					_timer.Change(timeToShow, TimerInfinite);
-				ShowNotification();
 			}
 			catch (Exception x)
 			{
@@ -146,8 +147,10 @@ namespace ZalbeRa.Whs
 				{
 					if (_info == null)
 					{
-						_info = new WHSInfo();
-						_info.Init(Properties.Constants.ApplicationName);
+						// Published only after Init, so no instance uses it half set up.
+						WHSInfo info = new WHSInfo();
+						info.Init(Properties.Constants.ApplicationName);
+						_info = info;
 					}
 				}
 			}
