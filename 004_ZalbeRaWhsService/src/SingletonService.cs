@@ -34,7 +34,7 @@ namespace ZalbeRa.Whs.Service
 			}
 			catch (Exception ex)
 			{
-				_log.Error("SetErrorReportsSubmissionEnabled() failed", ex);
+				_log.Error("GetAllSettings() failed", ex);
 				throw;
 			}
 		}

@@ -139,7 +139,7 @@ namespace ZalbeRa.Whs.Service.Submitters
 				}
 				catch (Exception ex)
 				{
-					_log.Error("Failed to check for update", ex);
+					_log.Error("Failed to submit information", ex);
 					throw;
 				}
 			}
