@@ -132,7 +132,7 @@ namespace ZalbeRa.Whs.Service
 						_log.Info("Update found: " + NewVersion.VersionString);
 						_notification.Title = string.Format(Resources.txtUpdateAvailableNotificationTitle, NewVersion.VersionString);
 						_notification.Description = string.Format(Resources.txtUpdateAvailableNotificationDesc, NewVersion.VersionString);
-						_notification.UpdateNotifcation();
+						_notification.UpdateNotification();
 					}
 				}
 				catch (Exception ex)

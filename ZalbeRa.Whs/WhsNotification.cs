@@ -40,7 +40,7 @@ namespace ZalbeRa.Whs
 		public string Title { get; set; }
 		public string Description { get; set; }
 		public object Tag { get; set; }
-		public void UpdateNotifcation()
+		public void UpdateNotification()
 		{
 			if (!_isShown)
 			{

@@ -89,7 +89,7 @@ namespace ZalbeRa.Tests
                 n.ShowNotification();
                 Assert.True(n.IsShown);
                 n.Title = "Title 2";
-                n.UpdateNotifcation();
+                n.UpdateNotification();
                 n.HideNotification();
                 n.HideNotification();
                 Assert.False(n.IsShown);
