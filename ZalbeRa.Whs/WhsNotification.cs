@@ -2,6 +2,7 @@ using System;
 using log4net;
 using Microsoft.HomeServer.SDK.Interop.v1;
 using Thread = System.Threading.Thread;
+using Timeout = System.Threading.Timeout;
 using Timer = System.Threading.Timer;
 using System.Runtime.InteropServices;
 
@@ -15,11 +16,6 @@ namespace ZalbeRa.Whs
 		private static readonly object _infoCreateLock = new object();
 		private static WHSInfo _info;
 		private static readonly ILog _log = LogManager.GetLogger(typeof(WhsNotification));
-
-		/// <summary>
-		/// A -1 ms span is the infinite period, so the timer fires only once per due time.
-		/// </summary>
-		private static readonly TimeSpan TimerInfinite = new TimeSpan(0, 0, 0, 0, -1);
 
 		private string _id;
 		private Timer _timer;
@@ -91,9 +87,9 @@ namespace ZalbeRa.Whs
 				// One timer per instance; Change restarts the countdown, so calling again extends
 				// how long the alert stays.
 				if (_timer == null)
-					_timer = new Timer(s => HideNotification(), null, timeToShow, TimerInfinite);
+					_timer = new Timer(s => HideNotification(), null, timeToShow, Timeout.InfiniteTimeSpan);
 				else
-					_timer.Change(timeToShow, TimerInfinite);
+					_timer.Change(timeToShow, Timeout.InfiniteTimeSpan);
 			}
 			catch (Exception x)
 			{
