@@ -12,8 +12,6 @@ namespace ZalbeRa.Whs.WhsAddin
 
     public partial class ZalbeRaSettingsTab
     {
-        #region Nested Classes (1)
-
         #region Nested Classes (1) 
 
         /// <summary>
@@ -58,8 +56,6 @@ namespace ZalbeRa.Whs.WhsAddin
                 // values stay as they are, false on first use.
                 try
                 {
-                    Settings s = Properties.Settings.Default;
-
                     using (var singletonService = new SingletonServiceFactory())
                     {
                         if (singletonService.IsWindowsServiceRunning() == SingletonServiceFactory.ServiceStatus.Running)
@@ -91,12 +87,10 @@ namespace ZalbeRa.Whs.WhsAddin
 
                 try
                 {
-                    Settings s = Properties.Settings.Default;
-
                     // With false, nothing is stored locally or sent to the service.
                     if (saveSettings)
                     {
-                        s.Save();
+                        Properties.Settings.Default.Save();
 
                         using (var singletonService = new SingletonServiceFactory())
                         {
@@ -106,7 +100,7 @@ namespace ZalbeRa.Whs.WhsAddin
                             {
                                 singletonService.Channel.SetAllSettings(new Whs.Contracts.SettingsAll
                                     {
-                                        ErrorReportsSubmissionEnabled = (bool)this.EnableErrorReporting
+                                        ErrorReportsSubmissionEnabled = this.EnableErrorReporting
                                     });
                             }
                         }
@@ -123,7 +117,5 @@ namespace ZalbeRa.Whs.WhsAddin
         }
 
         #endregion Nested Classes (1) 
-
-        #endregion Nested Classes
     }
 }

@@ -111,7 +111,7 @@ namespace ZalbeRa.Whs.Service.ErrorReporting
                 IsSubmitting = true;
                 // A run that starts with totalErrorCount 0 never reaches this line, because its
                 // index is 0 and it returns above.
-                SubmittingProgress = (float)index / (float)totalErrorCount;
+                SubmittingProgress = (float)index / totalErrorCount;
                 States.Default.SubmittedErrors = SubmittedErrors;
                 // Saved after every report so the count survives a service restart mid-run.
                 States.Default.Save();
