@@ -364,7 +364,7 @@ namespace ZalbeRa.Whs.WhsAddin
         }
 
         #endregion Methods (15)
-        #region Inicijaliziranje kode izbornika Windows  
+        #region Component Designer generated code
 
         /// <summary> 
         /// Required method for Designer support - do not modify 

@@ -170,7 +170,7 @@ namespace ZalbeRa.Whs.WhsAddin.SettingsControls
 
         #endregion Methods 
 
-        #region Inicijaliziranje kode izbornika Windows  
+        #region Component Designer generated code
 
         /// <summary> 
         /// Required method for Designer support - do not modify 
