@@ -17,9 +17,9 @@ using ZalbeRa.Whs.Service.Submitters;
 namespace ZalbeRa.Tests
 {
     /// <summary>
-    /// The service's outbound jobs against the web-service stand-in.
+    /// What the service sends to the web-service stand-in, and what it does with the answers.
     /// </summary>
-    public class ServiceJobsTests
+    public class WebServiceTests
     {
         private static readonly string ServiceOutput = Path.Combine(System.ServiceProcess.ServiceController.StateFolder, "ZalbeRa.out");
 
@@ -150,7 +150,7 @@ namespace ZalbeRa.Tests
         {
             ServiceHelper.Stop();
             LogFactory.Configure("Tests");
-            ILog log = LogManager.GetLogger(typeof(ServiceJobsTests));
+            ILog log = LogManager.GetLogger(typeof(WebServiceTests));
             ErrorReportingStats stats = ErrorReportingStats.Instance;
             ServiceErrorReporting reporting = ServiceErrorReporting.Instance;
             using (WebServiceProcess web = new WebServiceProcess())
