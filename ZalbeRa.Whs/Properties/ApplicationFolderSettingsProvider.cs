@@ -50,8 +50,14 @@ namespace ZalbeRa.Whs.Properties
 					if (value.IsDirty)
 						stored[value.Name] = Convert.ToString(value.SerializedValue);
 				}
+				string file = FileOf(context);
+				string newFile = file + ".new";
 				new XElement("settings", stored.Select(p => new XElement("setting", new XAttribute("name", p.Key), p.Value)))
-					.Save(FileOf(context));
+					.Save(newFile);
+				if (File.Exists(file))
+					File.Replace(newFile, file, null);
+				else
+					File.Move(newFile, file);
 			}
 		}
 
